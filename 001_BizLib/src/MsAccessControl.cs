@@ -23,7 +23,8 @@ namespace BizLib
 					}
 				}
 				/// <summary>
-				/// Shared by all instances; the parameterless constructor connects with this value.
+				/// Shared by all instances: the last string given to the constructor that takes one,
+				/// and the parameterless constructor connects with it.
 				/// </summary>
 				private static string strDBConnStr = string.Empty;
 				#endregion
@@ -34,6 +35,7 @@ namespace BizLib
 				}
 				public MsAccessControl(string strDBConnStr)
 				{
+					MsAccessControl.strDBConnStr = strDBConnStr;
 					this.Init(strDBConnStr);
 				}
 				private void Init()

@@ -119,9 +119,10 @@ namespace BizLib.Common.DB
                 }
                 catch
                 {
-                    // Any failure rolls back every statement, and the exception is swallowed, so
-                    // callers get no signal that nothing was saved.
+                    // Any failure rolls back every statement, and the exception reaches the
+                    // caller.
                     tran.Rollback();
+                    throw;
                 }
                 finally
                 {
@@ -130,15 +131,14 @@ namespace BizLib.Common.DB
             }
         }
 
-        public static SqlDataReader ExecuteReader(String strSql)
+        public static IDataReader ExecuteReader(String strSql)
         {
 
             Database db = DBControl.GetDataBase();
 
             DbCommand cmd = db.GetSqlStringCommand(strSql);
-            // The cast only succeeds when the configured provider is SQL Server; any other
-            // provider throws InvalidCastException here.
-            SqlDataReader result = (SqlDataReader)db.ExecuteReader(cmd);
+            // The provider's own reader; closing it closes its connection.
+            IDataReader result = db.ExecuteReader(cmd);
             return result;
         }
     }
