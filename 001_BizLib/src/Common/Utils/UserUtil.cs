@@ -770,7 +770,7 @@ namespace BizLib.Common.Utils
 			Database db = DBControl.GetDataBase();
 			string strSQL = "SELECT COUNT(MEMBER_NO) AS MEMBER_NUM FROM MEMBER";
 			System.Data.Common.DbCommand dbCommand = db.GetSqlStringCommand(strSQL);
-			int iResult = (int)db.ExecuteScalar(dbCommand);
+			int iResult = Convert.ToInt32(db.ExecuteScalar(dbCommand));
 
 			return iResult;
 		}
