@@ -7,7 +7,8 @@ set -e
 export DEBIAN_FRONTEND=noninteractive
 apt-get install -y cups printer-driver-cups-pdf poppler-utils fonts-wqy-microhei
 sed -i 's|^Out .*|Out /var/spool/cups-pdf/receipts|' /etc/cups/cups-pdf.conf
-pgrep -x cupsd >/dev/null || cupsd
-for i in $(seq 1 30); do lpstat -r >/dev/null 2>&1 && break; sleep 1; done
+mkdir -p /var/spool/cups-pdf/receipts
+lpstat -r | grep -q "is running" || cupsd
+for i in $(seq 1 30); do lpstat -r | grep -q "is running" && break; sleep 1; done
 lpadmin -p Receipt -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
 lpadmin -d Receipt
