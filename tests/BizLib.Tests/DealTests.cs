@@ -37,6 +37,26 @@ namespace BizLib.Tests
         }
 
         [Fact]
+        public void DealWithAFailingDetailRowIsNotKept()
+        {
+            AddMember("A100", "Li Lei", "男", 1);
+            DataTable dt = new DataTable();
+            foreach (string strColumn in new[] { "SHOPPING_GUIDE_ID", "SHOPPING_GUIDE", "PRODUCT_INFO_ID", "PRODUCT_NAME", "PRODUCT_GROUP", "PRODUCT_PRICE", "PRODUCT_COUNT", "TOTAL_PRICE", "GET_BONUS" })
+            {
+                dt.Columns.Add(strColumn);
+            }
+            dt.Rows.Add("", "", "P1", "Tea", "Drinks", "4.5", "2", "9", "1");
+            dt.Rows.Add("", "", "P2", "Cake", "Food", "6", "1", "6", "0");
+            // The second row was removed from the basket: reading it fails after the first is written.
+            dt.AcceptChanges();
+            dt.Rows[1].Delete();
+
+            Assert.ThrowsAny<Exception>(() => PayUtil.AddDealHistory("A100", "op1", "9", "0", "0", "0", 1, dt, "现金支付"));
+            Assert.Equal(0, UserUtil.SearchDealHistory("A100").Rows.Count);
+            Assert.False(DBHelper.RecordIsExist("SELECT 1 FROM DEAL_DETAIL"));
+        }
+
+        [Fact]
         public void PaymentsMoveTheMembersFigures()
         {
             AddMember("A100", "Li Lei", "男", 1);

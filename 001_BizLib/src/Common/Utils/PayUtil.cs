@@ -42,30 +42,44 @@ namespace BizLib.Common.Utils
             db.AddInParameter(cmd, "DEAL_TIME", DbType.Int32, strTime);
             db.AddInParameter(cmd, "GET_BONUS", DbType.Int32, strGetBonus);
             db.AddInParameter(cmd, "PAY_TYPE", DbType.String, strPayType);
-            // The history row and the detail rows are written without a transaction, so a failure
-            // partway through leaves a history row with only some of its details.
-            db.ExecuteNonQuery(cmd);
-
-            //add pay detail
-            string strPayDetailSql = "INSERT INTO DEAL_DETAIL(DEAL_HISTORY_ID,SHOPPING_GUIDE_ID, SHOPPING_GUIDE_NAME, PRODUCT_INFO_ID, PRODUCT_NAME, PRODUCT_GROUP_NAME, DEAR_PRICE, BUY_COUNT, TOTAL_PRICE, GET_BONUS, DEAL_DATE) VALUES(@DEAL_HISTORY_ID,@SHOPPING_GUIDE_ID, @SHOPPING_GUIDE_NAME, @PRODUCT_INFO_ID, @PRODUCT_NAME, @PRODUCT_GROUP_NAME, @DEAR_PRICE, @BUY_COUNT, @TOTAL_PRICE, @GET_BONUS, @DEAL_DATE) ";
-            foreach (DataRow dr in dtDealDetail.Rows)
+            // The history row and the detail rows are written in one transaction, so a failure
+            // partway through keeps none of them and reaches the caller.
+            using (DbConnection conn = db.CreateConnection())
             {
-                cmd = db.GetSqlStringCommand(strPayDetailSql);
-                cmd.Parameters.Clear();
+                conn.Open();
+                DbTransaction tran = conn.BeginTransaction();
+                try
+                {
+                    db.ExecuteNonQuery(cmd, tran);
 
-                db.AddInParameter(cmd, "DEAL_HISTORY_ID", DbType.String, DealHistoryId);
-                // A blank guide ID is stored as NULL instead of an empty string.
-                db.AddInParameter(cmd, "SHOPPING_GUIDE_ID", DbType.String, string.IsNullOrEmpty(dr["SHOPPING_GUIDE_ID"].ToString().Trim())?null:dr["SHOPPING_GUIDE_ID"].ToString());
-                db.AddInParameter(cmd, "SHOPPING_GUIDE_NAME", DbType.String, dr["SHOPPING_GUIDE"].ToString());
-                db.AddInParameter(cmd, "PRODUCT_INFO_ID", DbType.String, dr["PRODUCT_INFO_ID"].ToString());
-                db.AddInParameter(cmd, "PRODUCT_NAME", DbType.String, dr["PRODUCT_NAME"].ToString());
-                db.AddInParameter(cmd, "PRODUCT_GROUP_NAME", DbType.String, dr["PRODUCT_GROUP"].ToString());
-                db.AddInParameter(cmd, "DEAR_PRICE", DbType.String, dr["PRODUCT_PRICE"].ToString());
-                db.AddInParameter(cmd, "BUY_COUNT", DbType.String, dr["PRODUCT_COUNT"].ToString());
-                db.AddInParameter(cmd, "TOTAL_PRICE", DbType.String, dr["TOTAL_PRICE"].ToString());
-                db.AddInParameter(cmd, "GET_BONUS", DbType.String, dr["GET_BONUS"].ToString());
-                db.AddInParameter(cmd, "DEAL_DATE", DbType.Date, StringUtil.GetDateStr_YYYYMMDD(DateTime.Now));
-                db.ExecuteNonQuery(cmd);
+                    //add pay detail
+                    string strPayDetailSql = "INSERT INTO DEAL_DETAIL(DEAL_HISTORY_ID,SHOPPING_GUIDE_ID, SHOPPING_GUIDE_NAME, PRODUCT_INFO_ID, PRODUCT_NAME, PRODUCT_GROUP_NAME, DEAR_PRICE, BUY_COUNT, TOTAL_PRICE, GET_BONUS, DEAL_DATE) VALUES(@DEAL_HISTORY_ID,@SHOPPING_GUIDE_ID, @SHOPPING_GUIDE_NAME, @PRODUCT_INFO_ID, @PRODUCT_NAME, @PRODUCT_GROUP_NAME, @DEAR_PRICE, @BUY_COUNT, @TOTAL_PRICE, @GET_BONUS, @DEAL_DATE) ";
+                    foreach (DataRow dr in dtDealDetail.Rows)
+                    {
+                        cmd = db.GetSqlStringCommand(strPayDetailSql);
+                        cmd.Parameters.Clear();
+
+                        db.AddInParameter(cmd, "DEAL_HISTORY_ID", DbType.String, DealHistoryId);
+                        // A blank guide ID is stored as NULL instead of an empty string.
+                        db.AddInParameter(cmd, "SHOPPING_GUIDE_ID", DbType.String, string.IsNullOrEmpty(dr["SHOPPING_GUIDE_ID"].ToString().Trim())?null:dr["SHOPPING_GUIDE_ID"].ToString());
+                        db.AddInParameter(cmd, "SHOPPING_GUIDE_NAME", DbType.String, dr["SHOPPING_GUIDE"].ToString());
+                        db.AddInParameter(cmd, "PRODUCT_INFO_ID", DbType.String, dr["PRODUCT_INFO_ID"].ToString());
+                        db.AddInParameter(cmd, "PRODUCT_NAME", DbType.String, dr["PRODUCT_NAME"].ToString());
+                        db.AddInParameter(cmd, "PRODUCT_GROUP_NAME", DbType.String, dr["PRODUCT_GROUP"].ToString());
+                        db.AddInParameter(cmd, "DEAR_PRICE", DbType.String, dr["PRODUCT_PRICE"].ToString());
+                        db.AddInParameter(cmd, "BUY_COUNT", DbType.String, dr["PRODUCT_COUNT"].ToString());
+                        db.AddInParameter(cmd, "TOTAL_PRICE", DbType.String, dr["TOTAL_PRICE"].ToString());
+                        db.AddInParameter(cmd, "GET_BONUS", DbType.String, dr["GET_BONUS"].ToString());
+                        db.AddInParameter(cmd, "DEAL_DATE", DbType.Date, StringUtil.GetDateStr_YYYYMMDD(DateTime.Now));
+                        db.ExecuteNonQuery(cmd, tran);
+                    }
+                    tran.Commit();
+                }
+                catch
+                {
+                    tran.Rollback();
+                    throw;
+                }
             }
         }
 
