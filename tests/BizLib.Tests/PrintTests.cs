@@ -19,7 +19,7 @@ namespace BizLib.Tests
         [Fact]
         public void ReceiptReachesTheDefaultPrinter()
         {
-            SysUtil.MakePrintReportXMLTemplate("Test Shop Receipt", Application.StartupPath);
+            SysUtil.MakePrintReportXMLTemplate("Tea & Cake Receipt", Application.StartupPath);
             DataTable dt = new DataTable();
             foreach (string strColumn in new[] { "PRODUCT_NAME", "PRODUCT_PRICE", "PRODUCT_COUNT", "TOTAL_PRICE" })
             {
@@ -32,7 +32,7 @@ namespace BizLib.Tests
             SysUtil.PrintReport(dt, SysUtil.GetSysBaseInfo(), "cashier9", "12.00", "20.00", "8.00");
 
             string strText = ReadNewPdf(arrBefore);
-            foreach (string strPart in new[] { "Test Shop Receipt", "Green Tea", "Rice Cake", "7.00", "12.00", "20.00", "8.00", "cashier9" })
+            foreach (string strPart in new[] { "Tea & Cake Receipt", "Green Tea", "Rice Cake", "7.00", "12.00", "20.00", "8.00", "cashier9" })
             {
                 Assert.Contains(strPart, strText);
             }

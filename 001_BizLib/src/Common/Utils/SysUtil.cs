@@ -150,8 +150,9 @@ namespace BizLib.Common.Utils
                 strXmlContent = sr.ReadToEnd();
             }
 
-            // Every occurrence of the {Report_Title} placeholder is replaced.
-            strXmlContent = strXmlContent.Replace("{Report_Title}", strReportTitle);
+            // Every occurrence of the {Report_Title} placeholder is replaced with the title,
+            // escaped for XML so that characters such as & and < stay text.
+            strXmlContent = strXmlContent.Replace("{Report_Title}", System.Security.SecurityElement.Escape(strReportTitle));
             // Passing false overwrites any existing PrintTemplate.xml instead of appending to it.
             using (StreamWriter sw = new StreamWriter(strAppPath + @"\PrintTemplate.xml", false, Encoding.UTF8))
             {
