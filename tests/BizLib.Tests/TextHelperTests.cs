@@ -34,6 +34,14 @@ namespace BizLib.Tests
             Assert.Equal("2026-03-05 14:07:09", StringUtil.GetDateTimeStr_YYYYMMDDHHMMSS(dt));
             Assert.Equal(new DateTime(2026, 3, 5), StringUtil.StringToDatetime_YYYYMMDD("2026-03-05"));
             Assert.Matches("^20[0-9]{15}$", StringUtil.MakeDBPrimaryKey());
+            // Keys made within one millisecond still differ.
+            ArrayList arrKeys = new ArrayList();
+            for (int i = 0; i < 100; i++)
+            {
+                string strKey = StringUtil.MakeDBPrimaryKey();
+                Assert.DoesNotContain(strKey, arrKeys.ToArray());
+                arrKeys.Add(strKey);
+            }
 
             string strNum = StringUtil.MakeRandomNum(12);
             Assert.Matches("^[0-9]{12}$", strNum);

@@ -128,15 +128,28 @@ namespace BizLib.Common.Utils
             }
         }
 
+        //上次取得的主键时刻
+        private static DateTime m_dtLastKey = DateTime.MinValue;
+        private static readonly object m_objKeyLock = new object();
+
         /// <summary>
         /// 取数据库主键
         /// </summary>
         /// <returns></returns>
         public static string MakeDBPrimaryKey( )
         {
-            string strID = DateTime.Now.ToString( "yyyyMMddHHmmssfff" );
+            lock ( m_objKeyLock )
+            {
+                DateTime dtNow = DateTime.Now;
+                dtNow = dtNow.AddTicks( -( dtNow.Ticks % TimeSpan.TicksPerMillisecond ) );
+                //同一毫秒内再取主键时顺延一毫秒，保证主键不重复
+                if ( dtNow <= m_dtLastKey )
+                    dtNow = m_dtLastKey.AddMilliseconds( 1 );
+                m_dtLastKey = dtNow;
+                string strID = dtNow.ToString( "yyyyMMddHHmmssfff" );
 
-            return strID;
+                return strID;
+            }
         }
 
         /// <summary>
