@@ -84,6 +84,8 @@ namespace BizLib.Tests
             Assert.True(ValidateUtil.IsNumber("+12", true));
             Assert.True(ValidateUtil.IsDecimal("-3.25", false));
             Assert.False(ValidateUtil.IsDecimal("3.2x", true));
+            Assert.False(ValidateUtil.IsDecimal("1.2.3", false));
+            Assert.False(ValidateUtil.IsDecimal("-.", false));
         }
 
         [Fact]

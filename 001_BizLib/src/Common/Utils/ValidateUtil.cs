@@ -134,6 +134,9 @@ namespace BizLib.Common.Utils
             {
                 string testStr = RemoveSign( s, hasPlusSign );
                 string[] parts = testStr.Split( '.' );
+                //最多一个小数点，且不能只有小数点
+                if( parts.Length > 2 || testStr == "." )
+                    return false;
                 foreach( string part in parts )
                 {
                     if( !ValidateUtil.IsDigit( part ) )
