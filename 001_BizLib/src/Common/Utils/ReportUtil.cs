@@ -86,9 +86,9 @@ namespace BizLib.Common.Utils
             DbCommand cmd = db.GetSqlStringCommand(strDealHistorySql);
             //销售时间开始结束时间上下枚举一天
             dtEndDate = dtEndDate.AddDays(1);
-            // The end bound is set to 00:00:01 on the next day, so charges at midnight plus one
-            // second or later on that day are excluded.
-            dtEndDate = DateTime.Parse(dtEndDate.ToString("yyyy-MM-dd")+" 00:00:01");
+            // The end bound is set to midnight at the start of the next day, so every charge on
+            // the end date is counted and none on the next day.
+            dtEndDate = DateTime.Parse(dtEndDate.ToString("yyyy-MM-dd")+" 00:00:00");
             dtStartDate = dtStartDate.AddDays(-1);
             // The start bound is set to 23:59:59 on the day before, so the first charge counted is
             // at midnight on the start date.
