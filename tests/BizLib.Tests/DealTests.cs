@@ -40,13 +40,7 @@ namespace BizLib.Tests
         public void DealWithAFailingDetailRowIsNotKept()
         {
             AddMember("A100", "Li Lei", "男", 1);
-            DataTable dt = new DataTable();
-            foreach (string strColumn in new[] { "SHOPPING_GUIDE_ID", "SHOPPING_GUIDE", "PRODUCT_INFO_ID", "PRODUCT_NAME", "PRODUCT_GROUP", "PRODUCT_PRICE", "PRODUCT_COUNT", "TOTAL_PRICE", "GET_BONUS" })
-            {
-                dt.Columns.Add(strColumn);
-            }
-            dt.Rows.Add("", "", "P1", "Tea", "Drinks", "4.5", "2", "9", "1");
-            dt.Rows.Add("", "", "P2", "Cake", "Food", "6", "1", "6", "0");
+            DataTable dt = MakeDealDetail("G1");
             // The second row was removed from the basket: reading it fails after the first is written.
             dt.AcceptChanges();
             dt.Rows[1].Delete();

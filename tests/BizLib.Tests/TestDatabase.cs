@@ -37,6 +37,12 @@ namespace BizLib.Tests
         /// </summary>
         protected static string AddDeal(string strMemberNo, string strGuideId)
         {
+            PayUtil.AddDealHistory(strMemberNo, "op1", "15", "0", "0", "0", 1, MakeDealDetail(strGuideId), "现金支付");
+            return UserUtil.SearchDealHistory(strMemberNo).Rows[0]["DEAL_HISTORY_ID"].ToString();
+        }
+
+        protected static DataTable MakeDealDetail(string strGuideId)
+        {
             DataTable dt = new DataTable();
             foreach (string strColumn in new[] { "SHOPPING_GUIDE_ID", "SHOPPING_GUIDE", "PRODUCT_INFO_ID", "PRODUCT_NAME", "PRODUCT_GROUP", "PRODUCT_PRICE", "PRODUCT_COUNT", "TOTAL_PRICE", "GET_BONUS" })
             {
@@ -44,8 +50,7 @@ namespace BizLib.Tests
             }
             dt.Rows.Add(strGuideId, "Guide", "P1", "Tea", "Drinks", "4.5", "2", "9", "1");
             dt.Rows.Add(" ", "", "P2", "Cake", "Food", "6", "1", "6", "0");
-            PayUtil.AddDealHistory(strMemberNo, "op1", "15", "0", "0", "0", 1, dt, "现金支付");
-            return UserUtil.SearchDealHistory(strMemberNo).Rows[0]["DEAL_HISTORY_ID"].ToString();
+            return dt;
         }
     }
 }
