@@ -46,7 +46,7 @@ namespace BizLib
 					this.cmd.CommandType = CommandType.Text;
 					// The connection opens during construction, so a new instance is already
 					// connected.
-					this.Opne();
+					this.Open();
 				}
 				private void Init(string strConnStr)
 				{
@@ -54,10 +54,10 @@ namespace BizLib
 					this.cmd = new OleDbCommand();
 					this.cmd.Connection = this.conn;
 					this.cmd.CommandType = CommandType.Text;
-					Opne();
+					Open();
 				}
 
-				private void Opne()
+				private void Open()
 				{
 					// DBサーバ接続
 					if ( this.conn.State == ConnectionState.Closed )
