@@ -4,7 +4,7 @@ namespace BizLib.Common.Business
     public class Member//会员信息
     {
         private string m_strMemberId = string.Empty;
-        private int m_strUserGrade = -1;
+        private int m_nUserGrade = -1;
         private string m_strDiscountPercent = string.Empty;
         private string m_strUserGradeName = string.Empty;
         private string m_strMemberName = string.Empty;
@@ -19,7 +19,7 @@ namespace BizLib.Common.Business
         private float m_fBalance;
         private int m_nLeaveDealTimes;
         private string m_strPassword;
-        private DateTime m_strBirthday;
+        private DateTime m_dtBirthday;
         private string m_strCompany = string.Empty;
         private string m_strAddress = string.Empty;
         private string m_strCustomC1 = string.Empty;
@@ -51,11 +51,11 @@ namespace BizLib.Common.Business
         {
             get
             {
-                return m_strUserGrade;
+                return m_nUserGrade;
             }
             set
             {
-                m_strUserGrade = value;
+                m_nUserGrade = value;
             }
         }
         public string DiscountPercent
@@ -286,16 +286,16 @@ namespace BizLib.Common.Business
             {
                 if( value.Year <= 1 )//是否超过公元元年
                 {
-                    m_strBirthday = DateTime.MinValue;
+                    m_dtBirthday = DateTime.MinValue;
                 }
                 else
                 {
-                    m_strBirthday = value;
+                    m_dtBirthday = value;
                 }
             }
             get
             {
-                return m_strBirthday;
+                return m_dtBirthday;
             }
         }
         public string Company
