@@ -17,10 +17,10 @@ namespace BizLib.Common.Utils
         /// <param name="strDealMoneyBalance">余额交易</param>
         /// <param name="strDealBonus">积分交易</param>
         /// <param name="strTime">消费次数</param>
-        /// <param name="strGetBonus">获得积分</param>
+        /// <param name="nGetBonus">获得积分</param>
         /// <param name="dtDealDetail">交易明细</param>
         /// <param name="strPayType">支付方式</param>
-        public static void AddDealHistory(string strMemberNo, string strOperatorId, string strDealMoneyCash, string strDealMoneyBalance, string strDealBonus, string strTime, int strGetBonus, DataTable dtDealDetail, string strPayType)
+        public static void AddDealHistory(string strMemberNo, string strOperatorId, string strDealMoneyCash, string strDealMoneyBalance, string strDealBonus, string strTime, int nGetBonus, DataTable dtDealDetail, string strPayType)
         {
             // The ID is the key from MakeDBPrimaryKey with four random digits appended, and the
             // same ID links this history row to every detail row.
@@ -40,7 +40,7 @@ namespace BizLib.Common.Utils
             db.AddInParameter(cmd, "DEAL_MONEY_BALANCE", DbType.Double, strDealMoneyBalance);
             db.AddInParameter(cmd, "DEAL_BONUS", DbType.Int32, strDealBonus);
             db.AddInParameter(cmd, "DEAL_TIME", DbType.Int32, strTime);
-            db.AddInParameter(cmd, "GET_BONUS", DbType.Int32, strGetBonus);
+            db.AddInParameter(cmd, "GET_BONUS", DbType.Int32, nGetBonus);
             db.AddInParameter(cmd, "PAY_TYPE", DbType.String, strPayType);
             // The history row and the detail rows are written in one transaction, so a failure
             // partway through keeps none of them and reaches the caller.
@@ -87,15 +87,14 @@ namespace BizLib.Common.Utils
         /// Subtracts the balance used and adds the bonus earned in a single statement; nothing
         /// checks that the balance stays at or above zero.
         /// </summary>
-        public static void UpdateMemberInfoAfterCashPay(string strMemberNo, string strDealMoneyBalance, int strGetBonus)
+        public static void UpdateMemberInfoAfterCashPay(string strMemberNo, string strDealMoneyBalance, int nGetBonus)
         {
             Database db = DBControl.GetDataBase();
             String strSql = "UPDATE MEMBER SET BALANCE = BALANCE - @BALANCE, BONUS  = BONUS + @BONUS WHERE  MEMBER_NO = @MEMBER_NO";
 
             DbCommand cmd = db.GetSqlStringCommand(strSql);
-            cmd = db.GetSqlStringCommand(strSql);
             db.AddInParameter(cmd, "BALANCE", DbType.Double, strDealMoneyBalance);
-            db.AddInParameter(cmd, "BONUS", DbType.Int32, strGetBonus);
+            db.AddInParameter(cmd, "BONUS", DbType.Int32, nGetBonus);
             db.AddInParameter(cmd, "MEMBER_NO", DbType.String, strMemberNo);
 
             db.ExecuteNonQuery(cmd);
@@ -111,7 +110,6 @@ namespace BizLib.Common.Utils
             String strSql = "UPDATE MEMBER SET BONUS  = BONUS - @BONUS WHERE  MEMBER_NO = @MEMBER_NO";
 
             DbCommand cmd = db.GetSqlStringCommand(strSql);
-            cmd = db.GetSqlStringCommand(strSql);
             db.AddInParameter(cmd, "BONUS", DbType.Int32, strPayBonus);
             db.AddInParameter(cmd, "MEMBER_NO", DbType.String, strMemberNo);
 
@@ -127,7 +125,6 @@ namespace BizLib.Common.Utils
             String strSql = "UPDATE MEMBER SET LEAVING_DEAL_TIMES  = LEAVING_DEAL_TIMES - @LEAVING_DEAL_TIMES WHERE  MEMBER_NO = @MEMBER_NO";
 
             DbCommand cmd = db.GetSqlStringCommand(strSql);
-            cmd = db.GetSqlStringCommand(strSql);
             db.AddInParameter(cmd, "LEAVING_DEAL_TIMES", DbType.Int32, strPayExpenseTime);
             db.AddInParameter(cmd, "MEMBER_NO", DbType.String, strMemberNo);
 
