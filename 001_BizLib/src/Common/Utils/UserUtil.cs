@@ -441,7 +441,7 @@ namespace BizLib.Common.Utils
 			return dt;	
 		}
 	
-		public static DataTable SearchDealDetail(string strDealHistorylId)
+		public static DataTable SearchDealDetail(string strDealHistoryId)
 		{
 			//查询消费记录详细
 
@@ -451,7 +451,7 @@ namespace BizLib.Common.Utils
 
 			//SQL命令
 			System.Data.Common.DbCommand dbCommand = db.GetSqlStringCommand(strSQL);
-			db.AddInParameter(dbCommand, "DEAL_HISTORY_ID", System.Data.DbType.String, strDealHistorylId);
+			db.AddInParameter(dbCommand, "DEAL_HISTORY_ID", System.Data.DbType.String, strDealHistoryId);
 
 
 			DataSet ds = new DataSet();

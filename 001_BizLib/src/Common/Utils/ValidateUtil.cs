@@ -109,12 +109,12 @@ namespace BizLib.Common.Utils
             return ValidateUtil.IsDigit( RemoveSign( s, hasPlusSign ) );
         }
 
-        public static string RemoveSign( string s, bool hasPlusSing )
+        public static string RemoveSign( string s, bool hasPlusSign )
         {
             if( IsEmpty( s ) )
                 return s;
 
-            if( !( hasPlusSing && s.Length > 1 && ( s.IndexOf( '-' ) == 0 || s.IndexOf( '+' ) == 0 ) )
+            if( !( hasPlusSign && s.Length > 1 && ( s.IndexOf( '-' ) == 0 || s.IndexOf( '+' ) == 0 ) )
                 && !( s.Length > 1 && s.IndexOf( '-' ) == 0 ) )
             {
                 return s;
