@@ -179,7 +179,7 @@ namespace BizLib.Common.Utils
 			db.AddInParameter(dbCommand, "CUSTOM_C2", System.Data.DbType.String, objMember.CustomC2);
 			db.AddInParameter(dbCommand, "CUSTOM_C3", System.Data.DbType.String, objMember.CustomC3);
 			db.AddInParameter(dbCommand, "CUSTOM_C4", System.Data.DbType.String, objMember.CustomC4);
-			db.AddInParameter(dbCommand, "MEMBER_STATE", System.Data.DbType.String, "Y");
+			db.AddInParameter(dbCommand, "MEMBER_STATE", System.Data.DbType.String, ConstValues.MEMBER_STATUS_NORMAL);
 
 			db.ExecuteNonQuery(dbCommand);
 
@@ -730,7 +730,6 @@ namespace BizLib.Common.Utils
 			db.AddInParameter(dbCommand, "ADMIN_ID", System.Data.DbType.String, strOperatorId);
 			DataSet ds = new DataSet();
 			ds = db.ExecuteDataSet(dbCommand);
-			DataTable dt = new DataTable();
 
 			if(ds == null || ds.Tables.Count <1 || ds.Tables[0].Rows.Count != 1 )
 			{
