@@ -16,8 +16,8 @@ namespace BizLib.Common.Utils
             Database db = DBControl.GetDataBase();
             // Each sex is counted by summing 1 or 0 per member. IIF is Access SQL syntax, so this
             // query depends on that provider.
-            string strDealHistorySql = "select sum(IIF(sex='女','1','0')) as WOMAN, sum(IIF(sex='男','1','0')) as MAN, sum(IIF(sex is null,'1','0')) as NONE from Member";
-            DbCommand cmd = db.GetSqlStringCommand(strDealHistorySql);
+            string strSql = "select sum(IIF(sex='女','1','0')) as WOMAN, sum(IIF(sex='男','1','0')) as MAN, sum(IIF(sex is null,'1','0')) as NONE from Member";
+            DbCommand cmd = db.GetSqlStringCommand(strSql);
             ds = db.ExecuteDataSet(cmd);
 
             // All three functions return null instead of an empty table when there are no rows, so
@@ -37,8 +37,8 @@ namespace BizLib.Common.Utils
             Database db = DBControl.GetDataBase();
             // This is an inner join, so members whose grade ID has no matching MEMBER_GRADE row
             // are left out of the counts.
-            string strDealHistorySql = "select A.MEMBER_GRADE_ID,B.GRADE_NAME, count(*) as  MEMBER_COUNT from MEMBER A, MEMBER_GRADE B where A.MEMBER_GRADE_ID = B.MEMBER_GRADE_ID group by A.MEMBER_GRADE_ID, B.GRADE_NAME";
-            DbCommand cmd = db.GetSqlStringCommand(strDealHistorySql);
+            string strSql = "select A.MEMBER_GRADE_ID,B.GRADE_NAME, count(*) as  MEMBER_COUNT from MEMBER A, MEMBER_GRADE B where A.MEMBER_GRADE_ID = B.MEMBER_GRADE_ID group by A.MEMBER_GRADE_ID, B.GRADE_NAME";
+            DbCommand cmd = db.GetSqlStringCommand(strSql);
             ds = db.ExecuteDataSet(cmd);
 
             if (ds.Tables[0] != null && ds.Tables[0].Rows.Count > 0)
@@ -82,8 +82,8 @@ namespace BizLib.Common.Utils
             DataSet ds = new DataSet();
 
             Database db = DBControl.GetDataBase();
-            string strDealHistorySql = "select *  from CHARGE_HISTORY where CHARGE_DATETIME > @START_DATE AND CHARGE_DATETIME < @END_DATE order by CHARGE_HISTORY_ID";
-            DbCommand cmd = db.GetSqlStringCommand(strDealHistorySql);
+            string strSql = "select *  from CHARGE_HISTORY where CHARGE_DATETIME > @START_DATE AND CHARGE_DATETIME < @END_DATE order by CHARGE_HISTORY_ID";
+            DbCommand cmd = db.GetSqlStringCommand(strSql);
             //销售时间开始结束时间上下枚举一天
             dtEndDate = dtEndDate.AddDays(1);
             // The end bound is set to midnight at the start of the next day, so every charge on
@@ -112,8 +112,8 @@ namespace BizLib.Common.Utils
             DataSet ds = new DataSet();
 
             Database db = DBControl.GetDataBase();
-            string strDealHistorySql = "select SHOPPING_GUIDE_ID,PRODUCT_GROUP_NAME,PRODUCT_NAME,TOTAL_PRICE,DEAL_DATE  from DEAL_DETAIL where SHOPPING_GUIDE_ID = @SHOPPING_GUIDE_ID AND DEAL_DATE > @START_DATE AND DEAL_DATE < @END_DATE order by DEAL_DETAIL_ID";
-            DbCommand cmd = db.GetSqlStringCommand(strDealHistorySql);
+            string strSql = "select SHOPPING_GUIDE_ID,PRODUCT_GROUP_NAME,PRODUCT_NAME,TOTAL_PRICE,DEAL_DATE  from DEAL_DETAIL where SHOPPING_GUIDE_ID = @SHOPPING_GUIDE_ID AND DEAL_DATE > @START_DATE AND DEAL_DATE < @END_DATE order by DEAL_DETAIL_ID";
+            DbCommand cmd = db.GetSqlStringCommand(strSql);
             //销售时间开始结束时间上下枚举一天
             dtEndDate = dtEndDate.AddDays(1);
             dtStartDate = dtStartDate.AddDays(-1);
