@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Collections;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using System.Data.SqlClient;
 
 namespace BizLib.Common.DB
 {
@@ -138,8 +137,7 @@ namespace BizLib.Common.DB
 
             DbCommand cmd = db.GetSqlStringCommand(strSql);
             // The provider's own reader; closing it closes its connection.
-            IDataReader result = db.ExecuteReader(cmd);
-            return result;
+            return db.ExecuteReader(cmd);
         }
     }
 }
